@@ -182,9 +182,7 @@ namespace SilverlightGadgetDocked
                     DateTime d1 = Convert.ToDateTime(SilverlightGadget.Settings["data"] + " 0:00:00");
                     int result = (d.Date - d1.Date).Days;
                     textBlock4.Text = "Вы не курите " + Convert.ToString(result) + " дней.";
-                    // Here the price goes through Convert.ToInt32, unlike the Decimal in Loaded,
-                    // so a price with a fractional part throws and leaves the totals as they were.
-                    int price = Convert.ToInt32(SilverlightGadget.Settings["cena"]);
+                    Decimal price = Convert.ToDecimal(SilverlightGadget.Settings["cena"]);
                     int pachi = Convert.ToInt32(SilverlightGadget.Settings["pach"]);
                     price = (price * pachi) * result;
                     textBlock2.Text = "Вы сэкономили " + Convert.ToString(price + " руб.");
@@ -199,9 +197,10 @@ namespace SilverlightGadgetDocked
 
         private void button1_Click(object sender, RoutedEventArgs e)
         {
-            // Every click reads "nech" from the gadget settings and adds one, but stores the
-            // result only in isolated storage.
+            // Every click reads "nech" from the gadget settings, adds one and stores the result in
+            // both isolated storage and the gadget settings.
             appSettings["nech"] = Convert.ToString(Convert.ToInt32(SilverlightGadget.Settings["nech"]) + 1);
+            SilverlightGadget.Settings["nech"] = appSettings["nech"] as string;
         }
     }
 }

@@ -59,6 +59,7 @@ namespace SilverlightGadgetSettings
 
         private void InnerChannel_Faulted(object sender, EventArgs e)
         {
+            this.lblpwdvalid2.Visibility = System.Windows.Visibility.Visible;
             this.lblpwdvalid2.Content = "Erro de Conexão";
         }
 
