@@ -168,7 +168,6 @@ namespace Sidebar
 
         void Show()
         {
-            if (Front == null) return;
             Console.WriteLine("[" + (SilverlightGadget.Docked ? "docked " : "undocked ") + Measure(SilverlightGadget.GadgetSize)
                 + (SilverlightGadget.FlyoutShown ? ", flyout shown" : "")
                 + (settings != null ? ", settings " + Measure(SilverlightGadget.PageSize) : "") + "]");
