@@ -50,8 +50,11 @@ namespace SilverlightGadgetUtilities.ws_gadget_new
                 T result = default;
                 Exception error = null;
                 try { result = work(); }
-                catch (IOException e) { error = e; }
-                if (error != null) InnerChannel.RaiseFaulted();
+                catch (IOException e)
+                {
+                    error = e;
+                    InnerChannel.RaiseFaulted();
+                }
                 completed(result, error);
             });
         }

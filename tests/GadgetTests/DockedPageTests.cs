@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 
 namespace GadgetTests
@@ -44,9 +45,8 @@ namespace GadgetTests
         [Fact]
         public void GotFocusTakesAFractionalPrice()
         {
-            string output = Run("set cena 49.90", "set pach 1", "set kovo 20", "set data " + DateTime.Now.AddDays(-10).ToString("yyyy-MM-dd"),
-                "set nech 0", "set chpt true", "focus", "focus");
-            Assert.Contains("Вы сэкономили 499.00 руб.", output);
+            string output = Run(Configure.Concat(new[] { "set cena 49.90", "set chpt true", "focus", "focus" }).ToArray());
+            Assert.Contains("Вы сэкономили 998.00 руб.", output);
         }
 
         [Fact]
