@@ -114,10 +114,10 @@ namespace SilverlightGadgetDocked
                     textBlock4.Text = "Вы не курите " + Convert.ToString(result) + " дней.";
                     Decimal price = Convert.ToDecimal(SilverlightGadget.Settings["cena"]);
                     int pachi = Convert.ToInt32(SilverlightGadget.Settings["pach"]);
-                    // Saving is price per pack × packs per day × days, e.g. 50 × 2 × 10 = 1000;
-                    // "nech" is then subtracted as a count.
+                    // Saving is price per pack × packs per day × days, e.g. 50 × 2 × 10 = 1000,
+                    // less the "nech" cigarettes smoked at price per pack / cigarettes a pack.
                     price = (price * pachi) * result;
-                    Decimal ez = price - Convert.ToInt32(SilverlightGadget.Settings["nech"]);
+                    Decimal ez = price - Convert.ToInt32(SilverlightGadget.Settings["nech"]) * Convert.ToDecimal(SilverlightGadget.Settings["cena"]) / Convert.ToInt32(SilverlightGadget.Settings["kovo"]);
                     textBlock2.Text = "Вы сэкономили " + Convert.ToString(ez + " руб.");
                     int kolvo = Convert.ToInt32(SilverlightGadget.Settings["kovo"]);
                     kolvo = (kolvo * pachi) * result;
@@ -185,10 +185,12 @@ namespace SilverlightGadgetDocked
                     Decimal price = Convert.ToDecimal(SilverlightGadget.Settings["cena"]);
                     int pachi = Convert.ToInt32(SilverlightGadget.Settings["pach"]);
                     price = (price * pachi) * result;
-                    textBlock2.Text = "Вы сэкономили " + Convert.ToString(price + " руб.");
+                    Decimal ez = price - Convert.ToInt32(SilverlightGadget.Settings["nech"]) * Convert.ToDecimal(SilverlightGadget.Settings["cena"]) / Convert.ToInt32(SilverlightGadget.Settings["kovo"]);
+                    textBlock2.Text = "Вы сэкономили " + Convert.ToString(ez + " руб.");
                     int kolvo = Convert.ToInt32(SilverlightGadget.Settings["kovo"]);
                     kolvo = (kolvo * pachi) * result;
-                    textBlock3.Text = "Вы не скурили " + Convert.ToString(kolvo + " сигарет.");
+                    int nekuril = kolvo - Convert.ToInt32(SilverlightGadget.Settings["nech"]);
+                    textBlock3.Text = "Вы не скурили " + Convert.ToString(nekuril + " сигарет.");
                 }
                     catch 
                     { SilverlightGadget.Settings["chpt"] = "false"; }

@@ -68,7 +68,7 @@ namespace SilverlightGadgetSettings
 
             if (MessageBox.Show("A Gadget vai ser encerrada. Confirma que deseja atualizar?", "Aviso", MessageBoxButton.OKCancel) == System.Windows.MessageBoxResult.OK)
        {
-                HtmlPage.Window.Navigate(new Uri("http://www.gadget-downloads.example/gadget/SidebarGadget.gadget"), "_blank");
+                HtmlPage.Window.Navigate(new Uri("https://www.gadget-downloads.example/gadget/SidebarGadget.gadget"), "_blank");
                 SilverlightGadget.Close();
             }
         }
@@ -113,12 +113,17 @@ namespace SilverlightGadgetSettings
         private void seevrs_versionCompleted(object sender, versionCompletedEventArgs e)
         {
             this.Busyupdate.IsBusy = false;
-            if (e.OutPut.VALOR==1)
+            if (e.Error != null)
+            {
+                this.lblpwdvalid.Visibility = System.Windows.Visibility.Visible;
+                this.lblpwdvalid.Content = "Erro de Conexão";
+            }
+            else if (e.OutPut.VALOR==1)
             {
                 this.LayoutRoot.Visibility = System.Windows.Visibility.Collapsed;
                 this.update.Visibility = System.Windows.Visibility.Visible;
-                Int32 server = Convert.ToInt32(e.Result.Replace(".", ""));
-                Int32 local = Convert.ToInt32((SilverlightGadget.Settings["VERSION"]).Replace(".", ""));
+                Version server = new Version(e.Result);
+                Version local = new Version(SilverlightGadget.Settings["VERSION"]);
                 txtinstver.Text = SilverlightGadget.Settings["VERSION"];
                 txtrecver.Text = e.Result.ToString();
                 if (server > local)
@@ -199,7 +204,11 @@ namespace SilverlightGadgetSettings
         private void setpwd_change_userCompleted(object sender, change_userCompletedEventArgs e)
         {
             Busychangepwd.IsBusy = false;
-            if (e.Result.VALOR == 1)
+            if (e.Error != null)
+            {
+                InnerChannel_Faulted(sender, e);
+            }
+            else if (e.Result.VALOR == 1)
             {
                 this.animation.Begin();
                 this.txtpwdactual.IsHitTestVisible = false;

@@ -37,9 +37,12 @@ namespace GadgetTests
         {
             Run(Configure);
             Run("click button1", "click button1", "click button1");
-            string output = Run();
-            Assert.Contains("Вы сэкономили 997 руб.", output);
-            Assert.Contains("Вы не скурили 397 сигарет.", output);
+            string[] screens = Run("focus").Split('[');
+            foreach (string screen in new[] { screens[1], screens[2] })
+            {
+                Assert.Contains("Вы сэкономили 992.5 руб.", screen);
+                Assert.Contains("Вы не скурили 397 сигарет.", screen);
+            }
         }
 
         [Fact]

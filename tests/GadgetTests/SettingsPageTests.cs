@@ -53,7 +53,10 @@ namespace GadgetTests
             File.Delete(Service);
             string unreachable = Settings(new[] { "click btnchangepwd" }, RightPasswords);
             Assert.Contains("lblpwdvalid2: Erro de Conexão\n", unreachable);
-            Assert.Contains("Eval: throw new Error(\"Unhandled Error in Silverlight 2 Application", unreachable);
+            Assert.DoesNotContain("Unhandled Error", unreachable);
+            unreachable = Settings(new[] { "click btncheckupd" });
+            Assert.Contains("Label lblpwdvalid: Erro de Conexão\n", unreachable);
+            Assert.DoesNotContain("Unhandled Error", unreachable);
         }
 
         [Fact]
@@ -62,16 +65,19 @@ namespace GadgetTests
             Publish("version=1.2.0");
             string output = Settings(new[] { "click btncheckupd" }, "click btndownload", "OK");
             Assert.Contains("Label lblupdate: Deve Atualizar a Gadget.\n          Label lblupdate2: Existem atualizações.\n          Button btndownload: Atualizar\n", output);
-            Assert.Contains("Navigate _blank: http://www.gadget-downloads.example/gadget/SidebarGadget.gadget\n", output);
+            Assert.Contains("Navigate _blank: https://www.gadget-downloads.example/gadget/SidebarGadget.gadget\n", output);
             Assert.EndsWith("The gadget closed.\n", output);
         }
 
         [Fact]
-        public void SameVersionIsUpToDate()
+        public void SameOrOlderVersionIsUpToDate()
         {
-            Publish("version=1.1.0");
-            string output = Settings(new[] { "click btncheckupd" });
-            Assert.Contains("Label lblupdate: Gadget Atualizada.\n          Label lblupdate2: Não existem atualizações.\n          TextBlock", output);
+            foreach (string version in new[] { "1.1.0", "1.0.10" })
+            {
+                Publish("version=" + version);
+                string output = Settings(new[] { "click btncheckupd" });
+                Assert.Contains("Label lblupdate: Gadget Atualizada.\n          Label lblupdate2: Não existem atualizações.\n          TextBlock", output);
+            }
         }
     }
 }
