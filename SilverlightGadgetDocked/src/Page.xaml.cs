@@ -86,7 +86,7 @@ namespace SilverlightGadgetDocked
             SilverlightGadget.Flyout();
         }
 
-        private void Loaded(object sender, RoutedEventArgs e)
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             
                 try
