@@ -104,13 +104,13 @@ namespace SilverlightGadgetSettings
                 ws_sidebargadgetssl_newSoapClient serv = new ws_sidebargadgetssl_newSoapClient();
                 serv.InnerChannel.OperationTimeout = TimeSpan.FromMilliseconds(10000);
                 serv.InnerChannel.Faulted += new EventHandler(InnerChannel_Faulted);
-                serv.versionCompleted += new EventHandler<versionCompletedEventArgs>(seevrs_versionCompleted);
+                serv.versionCompleted += new EventHandler<versionCompletedEventArgs>(serv_versionCompleted);
                 serv.versionAsync();
                 this.Busyupdate.IsBusy = true;
             }
         }
 
-        private void seevrs_versionCompleted(object sender, versionCompletedEventArgs e)
+        private void serv_versionCompleted(object sender, versionCompletedEventArgs e)
         {
             this.Busyupdate.IsBusy = false;
             if (e.Error != null)
