@@ -111,18 +111,18 @@ namespace SilverlightGadgetDocked
                     // calendar days, e.g. stored the 1st, today the 11th gives 10.
                     DateTime d1 = Convert.ToDateTime(SilverlightGadget.Settings["data"] + " 0:00:00");
                     int result = (d.Date - d1.Date).Days;
-                    textBlock4.Text = "Вы не курите " + Convert.ToString(result) + " дней.";
+                    textBlock4.Text = "Вы не курите " + result + " дней.";
                     Decimal price = Convert.ToDecimal(SilverlightGadget.Settings["cena"]);
                     int pachi = Convert.ToInt32(SilverlightGadget.Settings["pach"]);
                     // Saving is price per pack × packs per day × days, e.g. 50 × 2 × 10 = 1000,
                     // less the "nech" cigarettes smoked at price per pack / cigarettes a pack.
                     price = (price * pachi) * result;
-                    Decimal ez = price - Convert.ToInt32(SilverlightGadget.Settings["nech"]) * Convert.ToDecimal(SilverlightGadget.Settings["cena"]) / Convert.ToInt32(SilverlightGadget.Settings["kovo"]);
-                    textBlock2.Text = "Вы сэкономили " + Convert.ToString(ez + " руб.");
+                    Decimal saved = price - Convert.ToInt32(SilverlightGadget.Settings["nech"]) * Convert.ToDecimal(SilverlightGadget.Settings["cena"]) / Convert.ToInt32(SilverlightGadget.Settings["kovo"]);
+                    textBlock2.Text = "Вы сэкономили " + saved + " руб.";
                     int kolvo = Convert.ToInt32(SilverlightGadget.Settings["kovo"]);
                     kolvo = (kolvo * pachi) * result;
                     int nekuril = kolvo - Convert.ToInt32(SilverlightGadget.Settings["nech"]);
-                    textBlock3.Text = "Вы не скурили " + Convert.ToString(nekuril + " сигарет.");
+                    textBlock3.Text = "Вы не скурили " + nekuril + " сигарет.";
                 }
                 catch
                 {
@@ -181,16 +181,16 @@ namespace SilverlightGadgetDocked
                     DateTime d = DateTime.Now.Date;
                     DateTime d1 = Convert.ToDateTime(SilverlightGadget.Settings["data"] + " 0:00:00");
                     int result = (d.Date - d1.Date).Days;
-                    textBlock4.Text = "Вы не курите " + Convert.ToString(result) + " дней.";
+                    textBlock4.Text = "Вы не курите " + result + " дней.";
                     Decimal price = Convert.ToDecimal(SilverlightGadget.Settings["cena"]);
                     int pachi = Convert.ToInt32(SilverlightGadget.Settings["pach"]);
                     price = (price * pachi) * result;
-                    Decimal ez = price - Convert.ToInt32(SilverlightGadget.Settings["nech"]) * Convert.ToDecimal(SilverlightGadget.Settings["cena"]) / Convert.ToInt32(SilverlightGadget.Settings["kovo"]);
-                    textBlock2.Text = "Вы сэкономили " + Convert.ToString(ez + " руб.");
+                    Decimal saved = price - Convert.ToInt32(SilverlightGadget.Settings["nech"]) * Convert.ToDecimal(SilverlightGadget.Settings["cena"]) / Convert.ToInt32(SilverlightGadget.Settings["kovo"]);
+                    textBlock2.Text = "Вы сэкономили " + saved + " руб.";
                     int kolvo = Convert.ToInt32(SilverlightGadget.Settings["kovo"]);
                     kolvo = (kolvo * pachi) * result;
                     int nekuril = kolvo - Convert.ToInt32(SilverlightGadget.Settings["nech"]);
-                    textBlock3.Text = "Вы не скурили " + Convert.ToString(nekuril + " сигарет.");
+                    textBlock3.Text = "Вы не скурили " + nekuril + " сигарет.";
                 }
                     catch 
                     { SilverlightGadget.Settings["chpt"] = "false"; }

@@ -125,7 +125,7 @@ namespace SilverlightGadgetSettings
                 Version server = new Version(e.Result);
                 Version local = new Version(SilverlightGadget.Settings["VERSION"]);
                 txtinstver.Text = SilverlightGadget.Settings["VERSION"];
-                txtrecver.Text = e.Result.ToString();
+                txtrecver.Text = e.Result;
                 if (server > local)
                 {
                     this.btndownload.Visibility = System.Windows.Visibility.Visible;
